@@ -247,7 +247,7 @@ namespace Brisalin.IBOSS.PRD.Service.CommonModuleLogic
                 templetFileEntity.FileName = string.Empty;
                 string pSavePath = AppDomain.CurrentDomain.BaseDirectory + Constant.SYSTEM_TEMPLET_FILE_PATH;
 
-                string templetFilePath = pSavePath + "\\" + pFileName;
+                string templetFilePath = pSavePath + "/" + pFileName;
                 // 判断模板目录是否存在
                 if (!Directory.Exists(pSavePath))
                 {
