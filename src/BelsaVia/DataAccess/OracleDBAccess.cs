@@ -7,7 +7,7 @@ namespace Brisalin.IBOSS.PRD.Basics.DataAccess
     /// <summary>
     /// Oracle数据库连接与事务
     /// </summary>
-    public class OracleDBAccess : IDBConnection, IDBTransaction
+    internal class OracleDBAccess : IDBConnection, IDBTransaction
     {
         private readonly OracleConnection oracleConn;
         private OracleTransaction oracleTran;
@@ -48,7 +48,7 @@ namespace Brisalin.IBOSS.PRD.Basics.DataAccess
         /// <summary>
         /// 打开连接并开始事务
         /// </summary>
-        public void BeginTransaction()
+        internal void BeginTransaction()
         {
             oracleConn.Open();
             oracleTran = oracleConn.BeginTransaction();
