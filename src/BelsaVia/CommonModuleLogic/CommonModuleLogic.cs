@@ -359,8 +359,6 @@ namespace Brisalin.IBOSS.PRD.Service.CommonModuleLogic
         /// <returns>返回缩略图</returns>
         public static Image ConvertThumbnail(Image imgSource)
         {
-            ImageFormat format = imgSource.RawFormat;
-
             int towidth = 0;
             int toheight = 0;
 
