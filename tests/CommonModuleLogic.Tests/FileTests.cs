@@ -11,7 +11,7 @@ namespace Brisalin.IBOSS.PRD.Service.CommonModuleLogic.Tests
     /// <summary>
     /// 模板、图片与文件功能的测试，文件放在基目录下，测试后删除
     /// </summary>
-    public class FileJobTests : IDisposable
+    public class FileTests : IDisposable
     {
         private static readonly string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
         private static readonly string outsideFile = Path.GetFullPath(baseDirectory + "/../outside.jpg");

@@ -14,9 +14,9 @@ namespace Brisalin.IBOSS.PRD.Service.CommonModuleLogic.Tests
     /// <summary>
     /// 数据库相关功能的测试，每个测试用自己的账户插入数据
     /// </summary>
-    public class DatabaseJobTests
+    public class DatabaseTests
     {
-        static DatabaseJobTests()
+        static DatabaseTests()
         {
             DataManager.ConnectionString = Environment.GetEnvironmentVariable("IBOSS_DB")
                 ?? "Host=localhost;Username=iboss;Password=iboss;Database=iboss";
